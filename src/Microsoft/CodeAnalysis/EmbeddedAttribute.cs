@@ -1,0 +1,8 @@
+namespace Microsoft.CodeAnalysis;
+
+/// <summary>
+/// A marker attribute C# uses for types embedded in an assembly; it has no members.
+/// </summary>
+internal sealed class EmbeddedAttribute : System.Attribute
+{
+}
