@@ -18,7 +18,9 @@ public class Player : MonoBehaviour
     private float m_removePressedTime = -9999f;
     private float m_lastToolUseTime;
     private float m_removeDelay = 0.25f;
+#pragma warning disable CS0169 // read and written by the mod, by name
     private int m_buildRemoveDebt;
+#pragma warning restore CS0169
 
     /// <summary>Holds the item in the right hand; a tool with build pieces puts the player in build mode.</summary>
     public void EquipItem(ItemDrop.ItemData item)
