@@ -82,14 +82,14 @@ internal static class Code_PlantationsTimerUI
     }
 
     /// <summary>
-    /// Zero or negative gives an empty string. Days are dropped because Hours wraps at 24, so 90061
-    /// s (1 d 1 h 1 m 1 s) shows "01h 01m 01s".
+    /// Zero or negative gives an empty string. Whole days count as hours, so 90061 s (1 d 1 h 1 m 1 s)
+    /// shows "25h 01m 01s".
     /// </summary>
     private static string FormatTime(double seconds)
     {
         if (seconds <= 0.0) return string.Empty;
         TimeSpan t = TimeSpan.FromSeconds(seconds);
-        if (t.TotalHours >= 1.0) return $"{t.Hours:D2}h {t.Minutes:D2}m {t.Seconds:D2}s";
+        if (t.TotalHours >= 1.0) return $"{(int)t.TotalHours:D2}h {t.Minutes:D2}m {t.Seconds:D2}s";
         if (t.TotalMinutes >= 1.0) return $"{t.Minutes:D2}m {t.Seconds:D2}s";
         return $"{t.Seconds:D2}s";
     }
