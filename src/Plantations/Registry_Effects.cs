@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Plantations
 {
 	public static class Registry_Effects
@@ -10,13 +8,13 @@ namespace Plantations
 		/// </summary>
 		public static void RegistryEffects()
 		{
-			GameObject svfx_Place_smallitem = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_Place_smallitem_rd_plantations", "assets");
-			GameObject sfx_build_cultivator = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_build_cultivator_rd_plantations", "assets");
-			GameObject vfx_bush_destroyed = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_bush_destroyed_rd_plantations", "assets");
-			GameObject vfx_bush_leaf_puff = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_bush_leaf_puff_rd_plantations", "assets");
-			GameObject sfx_bush_hit = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_bush_hit_rd_plantations", "assets");
-            GameObject sfx_pickable_pick = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_pickable_pick_rd_plantations", "assets");
-            GameObject vfx_pickable_pick = ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_pickable_pick_rd_plantations", "assets");
+			ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_Place_smallitem_rd_plantations", "assets");
+			ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_build_cultivator_rd_plantations", "assets");
+			ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_bush_destroyed_rd_plantations", "assets");
+			ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_bush_leaf_puff_rd_plantations", "assets");
+			ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_bush_hit_rd_plantations", "assets");
+            ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "sfx_pickable_pick_rd_plantations", "assets");
+            ItemManager.PrefabManager.RegisterPrefab("rd_plantations", "vfx_pickable_pick_rd_plantations", "assets");
         }
     }
 }

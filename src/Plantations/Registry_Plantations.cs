@@ -16,17 +16,17 @@ namespace Plantations
         public static void RegistryPlantations()
 		{
 			// This piece does not set Crafting to None, unlike the pieces that follow.
-			PieceManager.BuildPiece pieceDandeliom = new PieceManager.BuildPiece("rd_plantations", "RD_Dandelion", "assets");
-			pieceDandeliom.Tool.Add("Cultivator");
+			PieceManager.BuildPiece pieceRD_Dandelion = new PieceManager.BuildPiece("rd_plantations", "RD_Dandelion", "assets");
+			pieceRD_Dandelion.Tool.Add("Cultivator");
 			// All plantings share the "Silvestres" build tab.
-			pieceDandeliom.Category.Set("Silvestres");
-			pieceDandeliom.SpecialProperties.AdminOnly = false;
-			pieceDandeliom.SpecialProperties.NoConfig = true;
+			pieceRD_Dandelion.Category.Set("Silvestres");
+			pieceRD_Dandelion.SpecialProperties.AdminOnly = false;
+			pieceRD_Dandelion.SpecialProperties.NoConfig = true;
 			// Each planting costs one of the seed or spore item that its profile also uses as the
 			// extra drop. Harvesting can therefore pay back the cost of replanting.
-			pieceDandeliom.RequiredItems.Add("RD_seed_dandelion", 1, true);
+			pieceRD_Dandelion.RequiredItems.Add("RD_seed_dandelion", 1, true);
 			// Swaps in Unity shaders on the bundled prefab.
-			PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(pieceDandeliom.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+			PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(pieceRD_Dandelion.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
 
 			PieceManager.BuildPiece pieceRD_Mushroom = new PieceManager.BuildPiece("rd_plantations", "RD_Mushroom", "assets");
 			pieceRD_Mushroom.Crafting.Set(PieceManager.CraftingTable.None);
