@@ -20,15 +20,15 @@ internal static class Code_PlantationsStartEmpty
 
     private static readonly HashSet<int> AllowedPrefabHashes = new()
     {
-        StringExtensionMethods.GetStableHashCode("RD_Dandelion"),
-        StringExtensionMethods.GetStableHashCode("RD_Mushroom"),
-        StringExtensionMethods.GetStableHashCode("RD_Mushroom_yellow"),
-        StringExtensionMethods.GetStableHashCode("RD_RaspberryBush"),
-        StringExtensionMethods.GetStableHashCode("RD_BlueberryBush"),
-        StringExtensionMethods.GetStableHashCode("RD_thistle"),
-        StringExtensionMethods.GetStableHashCode("RD_CloudberryBush"),
-        StringExtensionMethods.GetStableHashCode("RD_MushroomSmokePuff"),
-        StringExtensionMethods.GetStableHashCode("RD_Fiddlehead"),
+        "RD_Dandelion".GetStableHashCode(),
+        "RD_Mushroom".GetStableHashCode(),
+        "RD_Mushroom_yellow".GetStableHashCode(),
+        "RD_RaspberryBush".GetStableHashCode(),
+        "RD_BlueberryBush".GetStableHashCode(),
+        "RD_thistle".GetStableHashCode(),
+        "RD_CloudberryBush".GetStableHashCode(),
+        "RD_MushroomSmokePuff".GetStableHashCode(),
+        "RD_Fiddlehead".GetStableHashCode(),
     };
 
     /// <summary>
@@ -48,7 +48,7 @@ internal static class Code_PlantationsStartEmpty
         string stripped = name.EndsWith(CloneSuffix, System.StringComparison.Ordinal)
             ? name.Substring(0, name.Length - CloneSuffix.Length)
             : name;
-        int hash = StringExtensionMethods.GetStableHashCode(stripped);
+        int hash = stripped.GetStableHashCode();
         NameHashCache[name] = hash;
         return hash;
     }
