@@ -125,8 +125,7 @@ namespace Plantations
 				RemovePressedTimeRef(__instance) = Time.time;
 			}
 
-			float removePressedTime = RemovePressedTimeRef(__instance);
-			if (Time.time - removePressedTime >= RemoveWindow)
+			if (Time.time - RemovePressedTimeRef(__instance) >= RemoveWindow)
 			{
 				return;
 			}
@@ -187,8 +186,7 @@ namespace Plantations
 				return true;
 			}
 
-			ItemDrop.ItemData cultivator = __instance.GetRightItem();
-			if (IsCultivator(cultivator))
+			if (IsCultivator(__instance.GetRightItem()))
 			{
 				return true;
 			}

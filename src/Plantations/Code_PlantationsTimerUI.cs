@@ -54,8 +54,8 @@ internal static class Code_PlantationsTimerUI
     private static readonly AccessTools.FieldRef<Pickable, bool> PickablePickedRef =
         AccessTools.FieldRefAccess<Pickable, bool>("m_picked");
 
-    private static readonly System.Func<Plant, float> PlantGetGrowTime =
-        AccessTools.MethodDelegate<System.Func<Plant, float>>(
+    private static readonly Func<Plant, float> PlantGetGrowTime =
+        AccessTools.MethodDelegate<Func<Plant, float>>(
             AccessTools.DeclaredMethod(typeof(Plant), "GetGrowTime"));
 
     private static string GetPieceName(GameObject obj)
@@ -108,9 +108,8 @@ internal static class Code_PlantationsTimerUI
         if (!IsAllowedPickable(__instance.gameObject)) return;
         if (__instance.m_respawnTimeMinutes <= 0f) return;
 
-        bool picked = PickablePickedRef(__instance);
         // Unpicked pickables keep the game's own hover text.
-        if (!picked) return;
+        if (!PickablePickedRef(__instance)) return;
 
         ZNetView nview = PickableNViewRef(__instance);
         ZDO zdo = nview ? nview.GetZDO() : null;
@@ -157,12 +156,11 @@ internal static class Code_PlantationsTimerUI
 
         DateTime plantedAt = new DateTime(plantTime);
         TimeSpan elapsed = ZNet.instance.GetTime() - plantedAt;
-        double elapsedSeconds = elapsed.TotalSeconds;
 
         // Grow time is in seconds. Remaining time goes negative once grown, which shows the ready
         // line.
         float totalSeconds = PlantGetGrowTime(__instance);
-        double remainingSeconds = totalSeconds - elapsedSeconds;
+        double remainingSeconds = totalSeconds - elapsed.TotalSeconds;
 
         string readinessLine = remainingSeconds <= 0.0
             ? GetReadyLine()
